@@ -70,12 +70,13 @@ namespace EdgeDetectUseDeltaFunction.Tests
         /// <summary>
         /// 阶跃处亮，平坦处暗
         /// </summary>
-        private void AssertStepEdge(int Dark)
+        private int[] AssertStepEdge(int Dark)
         {
             int[] Edge = Row(Image("PicDest"), 4);
             Assert.That(Math.Max(Edge[9], Edge[10]), Is.GreaterThan(150), string.Join(",", Edge));
             Assert.That(Edge[2], Is.LessThanOrEqualTo(Dark), string.Join(",", Edge));
             Assert.That(Edge[17], Is.LessThanOrEqualTo(Dark), string.Join(",", Edge));
+            return Edge;
         }
 
         [Test]
@@ -111,6 +112,17 @@ namespace EdgeDetectUseDeltaFunction.Tests
             Call("CmdCheck_Click", null, EventArgs.Empty);
             AssertStepEdge(40);
             Assert.AreEqual(Source, Row(Image("PicSrc"), 4));
+        }
+
+        [Test]
+        public void DetailAndCoarseRadiosEachRunTheirOwnAlgorithm()
+        {
+            LoadStep();
+            ((RadioButton)Field("Detail")).Checked = true;
+            int[] Detail = AssertStepEdge(5);
+            ((RadioButton)Field("Coarse")).Checked = true;
+            int[] Coarse = AssertStepEdge(40);
+            Assert.AreNotEqual(Detail, Coarse);
         }
 
         [Test]
