@@ -53,7 +53,7 @@ namespace EdgeDetectUseDeltaFunction.Tests
             Bitmap Color24 = new Bitmap(20, 8, PixelFormat.Format24bppRgb);
             for (int y = 0; y < 8; y++)
                 for (int x = 0; x < 20; x++)
-                    Color24.SetPixel(x, y, x < 10 ? System.Drawing.Color.Black : System.Drawing.Color.White);
+                    Color24.SetPixel(x, y, x < 10 ? Color.Black : Color.White);
             Bitmap Gray = (Bitmap)Call("ConvertToGrayModeBitmap", Color24);
             ((PictureBox)Field("PicSrc")).Image = Gray;
             ((PictureBox)Field("PicDest")).Image = (Bitmap)Gray.Clone();
@@ -130,12 +130,12 @@ namespace EdgeDetectUseDeltaFunction.Tests
         {
             LoadStep();
             Call("CmdCheck_Click", null, EventArgs.Empty);
-            string File = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
-            ((PictureBox)Field("PicDest")).Image.Save(File, ImageFormat.Png);
-            using (Bitmap Saved = new Bitmap(File))
+            string FileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+            ((PictureBox)Field("PicDest")).Image.Save(FileName, ImageFormat.Png);
+            using (Bitmap Saved = new Bitmap(FileName))
                 for (int y = 0; y < 8; y++)
                     Assert.AreEqual(Row(Image("PicDest"), y), Row(Saved, y));
-            System.IO.File.Delete(File);
+            File.Delete(FileName);
         }
     }
 }
