@@ -131,7 +131,7 @@ namespace EdgeDetectUseDeltaFunction.Tests
             LoadStep();
             Call("CmdCheck_Click", null, EventArgs.Empty);
             string FileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
-            ((PictureBox)Field("PicDest")).Image.Save(FileName, ImageFormat.Png);
+            Image("PicDest").Save(FileName, ImageFormat.Png);
             using (Bitmap Saved = new Bitmap(FileName))
                 for (int y = 0; y < 8; y++)
                     Assert.AreEqual(Row(Image("PicDest"), y), Row(Saved, y));
