@@ -66,7 +66,7 @@ namespace EdgeDetectUseDeltaFunction
         /// <param name="T0">横向定位参数</param>
         /// <param name="S1">纵向平滑参数</param>
         /// <param name="T1">纵向定位参数</param>
-        private unsafe void EdgeCoarse(byte* Src, byte* Dest, int Width, int Height, int Stride, int Radius = 2, double S0 = 03, double T0 = 3.0, double S1 = 2.0, double T1 = 2.0)
+        private unsafe void EdgeCoarse(byte* Src, byte* Dest, int Width, int Height, int Stride, int Radius = 2, double S0 = 3.0, double T0 = 3.0, double S1 = 2.0, double T1 = 2.0)
         {
             int x, y, i, j, idx, idy, GX, GY, AllG;
             byte* srcok;
