@@ -138,7 +138,7 @@ namespace EdgeDetectUseDeltaFunction
             int[] F = new int[2 * Radius + 1];
 
             for (y = 0; y < 65536; y++)
-                *(Sqrt+y) = (byte)Math.Sqrt((double)y);
+                *(Sqrt+y) = (byte)Math.Sqrt(y);
             for (y = -Radius; y <= Radius; y++)
             {
                 if (y == 0)
@@ -241,7 +241,7 @@ namespace EdgeDetectUseDeltaFunction
                 for (X = 0; X < Width; X++)
                 {
                     //b×7472 + g×38469 + r×19595  b、g、r分别是RGB颜色分量，右移16位，相当于除以65536。   *0.114 + *0.587 + *0.299
-                    *SrcOK = (byte)((int)((*ColorOk) * 7472 + *(ColorOk + 1) * 38469 + *(ColorOk + 2) * 19595) >> 16);
+                    *SrcOK = (byte)(((*ColorOk) * 7472 + *(ColorOk + 1) * 38469 + *(ColorOk + 2) * 19595) >> 16);
                     ColorOk += 3;
                     SrcOK++;
                 }
