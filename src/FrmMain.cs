@@ -131,7 +131,7 @@ namespace EdgeDetectUseDeltaFunction
         /// <param name="T">定位参数</param>
         private unsafe void EdgeDetail(byte* Src, byte* Dest, int Width, int Height, int Stride, int Radius = 2, double S = 1.57, double T = 1.0)
         {
-            int x, y, j, idx, idy, G, GX, AllG;
+            int x, y, j, idx, idy, GY, GX, AllG;
             byte* srcok;
             byte* destok;
             byte* Sqrt = (byte*)GlobalAlloc(GPTR, 65536);
@@ -154,7 +154,7 @@ namespace EdgeDetectUseDeltaFunction
                 for (x = 0; x < Width; x++)
                 {
                     GX = 0;
-                    G = 0;
+                    GY = 0;
                     for (j = -Radius; j <= Radius; j++)
                     {
 
@@ -168,9 +168,9 @@ namespace EdgeDetectUseDeltaFunction
                         idy = (idy < 0 ? 0 : idy);
                         idy = (idy >= Height ? Height - 1 : idy);
                         srcok = Src + Stride * idy + x;
-                        G += (F[j + Radius] * (*srcok)) >> 10;
+                        GY += (F[j + Radius] * (*srcok)) >> 10;
                     }
-                    AllG = GX * GX + G * G;
+                    AllG = GX * GX + GY * GY;
                     if (AllG > 65025)
                         AllG = 65025;
                     *destok = *(Sqrt + AllG);
