@@ -50,7 +50,7 @@ namespace EdgeDetectUseDeltaFunction
                     PicSrc.Image = Bmp;
                     PicDest.Image = (Bitmap)Bmp.Clone();
                 }
-                this.Update();
+                this.DetectEdges();
             }
         }
         /// <summary>
@@ -254,20 +254,20 @@ namespace EdgeDetectUseDeltaFunction
 
         private void Coarse_CheckedChanged(object sender, EventArgs e)
         {
-            Update();
+            DetectEdges();
         }
 
         private void CmdCheck_Click(object sender, EventArgs e)
         {
-            Update();
+            DetectEdges();
         }
 
         private void Detail_CheckedChanged(object sender, EventArgs e)
         {
-            Update();
+            DetectEdges();
         }
 
-        private unsafe void Update()
+        private unsafe void DetectEdges()
         {
             if (!IsGrayBitmap((Bitmap)PicSrc.Image))
             {
@@ -305,7 +305,7 @@ namespace EdgeDetectUseDeltaFunction
 
         private void FrmMain_Load(object sender, EventArgs e)
         {
-            Update();
+            DetectEdges();
         }
     }
 }
